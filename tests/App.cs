@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using SyncDateTime.Stubs;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,22 +11,26 @@ using Xunit;
 namespace SyncDateTime.Tests
 {
     /// <summary>
-    /// Runs SyncDateTime's own entry point on a UI thread of its own, as the program starts, and
-    /// closes its window when disposed.
+    /// Runs SyncDateTime's own entry point on a UI thread of its own, as the program starts, with the
+    /// Windows stand-in watching it, and closes its window when disposed.
     /// </summary>
     sealed class App : IDisposable
     {
         readonly Thread thread;
         public readonly SyncDateTimeForm Form;
 
+        static App()
+        {
+            WindowsHost.Start();
+        }
+
         public App()
         {
-            MethodInfo main = typeof(SyncDateTimeForm).Assembly.GetType("SyncDateTime.Program")
-                .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            thread = new Thread(() => main.Invoke(null, null)) { IsBackground = true };
+            thread = new Thread(WindowsHost.RunProgram) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             Form = Wait(() => Application.OpenForms.OfType<SyncDateTimeForm>().FirstOrDefault(f => f.IsHandleCreated));
+            OnUi(() => { }); // returns once Load has run
         }
 
         public T OnUi<T>(Func<T> f) => (T)Form.Invoke(f);
@@ -33,6 +38,19 @@ namespace SyncDateTime.Tests
         public void OnUi(Action a) => Form.Invoke(a);
 
         public string Text(string control) => OnUi(() => Form.Controls.Find(control, true)[0].Text);
+
+        /// <summary>Presses Set without waiting for what the press does.</summary>
+        public void PressSet() => Form.BeginInvoke((Action)(() => ((Button)Form.Controls.Find("buttonSet", true)[0]).PerformClick()));
+
+        /// <summary>Waits for a message box with the caption, closes it and returns its strings.</summary>
+        public static string[] CloseMessage(string caption)
+        {
+            Form message = Wait(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == caption));
+            string[] strings = message.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Select(f => f.GetValue(message)).OfType<string>().ToArray();
+            message.Invoke((Action)message.Close);
+            return strings;
+        }
 
         /// <summary>Polls until the value is neither null nor false, or fails after the time.</summary>
         public static T Wait<T>(Func<T> value, int ms = 10000)

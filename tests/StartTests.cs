@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Threading;
 using Xunit;
 
 namespace SyncDateTime.Tests
@@ -34,6 +35,23 @@ namespace SyncDateTime.Tests
                     app.Form.Throttle(300, null, () => runs++);
                     return runs == 2;
                 }, 2000);
+            }
+        }
+
+        [Fact]
+        public void DelayRunsOnceAfterTheLastCallOfABurst()
+        {
+            using (var app = new App())
+            {
+                int runs = 0;
+                for (int i = 0; i < 3; i++)
+                {
+                    app.Form.Delay(300, null, () => runs++);
+                    Thread.Sleep(150);
+                }
+                Assert.Equal(0, runs);
+                Thread.Sleep(600);
+                Assert.Equal(1, runs);
             }
         }
     }

@@ -1,0 +1,31 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace SyncDateTime.Tests
+{
+    /// <summary>
+    /// A program on a pseudo-terminal linked at a serial port's name, through socat (root is needed
+    /// for the link in /dev), as if a device were plugged in there; disposing unplugs it.
+    /// </summary>
+    sealed class Device : IDisposable
+    {
+        readonly Process socat;
+
+        public Device(string link, string program)
+        {
+            socat = Process.Start(new ProcessStartInfo("socat", $"PTY,link={link},raw,echo=0 EXEC:\"{program}\"") { UseShellExecute = false });
+            App.Wait(() => File.Exists(link));
+        }
+
+        /// <summary>The camera stand-in at /dev/ttyUSB0, given its firmware version and clock.</summary>
+        public static Device Camera(string arguments) => new Device("/dev/ttyUSB0",
+            "mono " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera.exe") + " " + arguments.Replace(":", "\\:"));
+
+        public void Dispose()
+        {
+            Process.Start("kill", socat.Id.ToString()).WaitForExit();
+            socat.WaitForExit();
+        }
+    }
+}
