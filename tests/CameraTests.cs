@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading;
@@ -13,7 +14,13 @@ namespace SyncDateTime.Tests
         const string Firmware = "V9.8.7";
         const string Warning = "SD カード抜いて再度、接続し直して下さい。";
 
-        static Device Camera() => Device.Camera(Firmware + " 2001-02-03 04:05:06");
+        /// <summary>The camera stand-in at /dev/ttyUSB0, its clock at 2001-02-03 04:05:06 (colons escaped for socat).</summary>
+        static Device Camera() => new Device("/dev/ttyUSB0",
+            "mono " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera.exe") + " " + Firmware + " 2001-02-03 04\\:05\\:06");
+
+        static void WaitForCamera(App app) => App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
+
+        static SerialPort CameraPort(App app) => WindowsHost.PortsOf(app.Form).First(p => p.PortName == "/dev/ttyUSB0");
 
         static DateTime CameraClock(App app) => DateTime.ParseExact(
             app.Text("textBoxCameraDate") + " " + app.Text("textBoxCameraTime"), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
@@ -23,7 +30,7 @@ namespace SyncDateTime.Tests
         {
             using (Camera())
             using (var app = new App())
-                App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
+                WaitForCamera(app);
         }
 
         [Fact]
@@ -32,7 +39,7 @@ namespace SyncDateTime.Tests
             using (Camera())
             using (var app = new App())
             {
-                App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
+                WaitForCamera(app);
                 app.PressSet();
                 App.Wait(() => app.Text("textBoxCameraTime") != "");
                 Assert.InRange(CameraClock(app), new DateTime(2001, 2, 3, 4, 5, 6), new DateTime(2001, 2, 3, 4, 5, 30));
@@ -45,7 +52,7 @@ namespace SyncDateTime.Tests
             using (Camera())
             using (var app = new App())
             {
-                App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
+                WaitForCamera(app);
                 app.PressSet();
                 App.Wait(() => app.Text("textBoxCameraDate") == "2001-02-03");
                 App.Wait(() => app.Text("textBoxPCDate") == DateTime.Now.ToString("yyyy-MM-dd"));
@@ -63,7 +70,7 @@ namespace SyncDateTime.Tests
             {
                 Assert.Equal("", app.Text("firmwareVersionLabel"));
                 using (Camera())
-                    App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
+                    WaitForCamera(app);
             }
         }
 
@@ -73,8 +80,8 @@ namespace SyncDateTime.Tests
             using (Camera())
             using (var app = new App())
             {
-                App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
-                SerialPort camera = WindowsHost.PortsOf(app.Form).First(p => p.PortName == "/dev/ttyUSB0");
+                WaitForCamera(app);
+                SerialPort camera = CameraPort(app);
                 using (new Device("/dev/ttyUSB1", "cat"))
                     Thread.Sleep(2000);
                 Assert.True(camera.IsOpen);
@@ -105,8 +112,8 @@ namespace SyncDateTime.Tests
             using (Camera())
             {
                 var app = new App();
-                App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
-                SerialPort camera = WindowsHost.PortsOf(app.Form).First(p => p.PortName == "/dev/ttyUSB0");
+                WaitForCamera(app);
+                SerialPort camera = CameraPort(app);
                 app.Dispose();
                 Assert.False(camera.IsOpen);
             }

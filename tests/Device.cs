@@ -18,10 +18,6 @@ namespace SyncDateTime.Tests
             App.Wait(() => File.Exists(link));
         }
 
-        /// <summary>The camera stand-in at /dev/ttyUSB0, given its firmware version and clock.</summary>
-        public static Device Camera(string arguments) => new Device("/dev/ttyUSB0",
-            "mono " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera.exe") + " " + arguments.Replace(":", "\\:"));
-
         public void Dispose()
         {
             Process.Start("kill", socat.Id.ToString()).WaitForExit();
