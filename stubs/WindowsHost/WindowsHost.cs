@@ -8,6 +8,7 @@
 // The forms' ports are found by their fields' types. The tests use it in their process too.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
@@ -93,8 +94,15 @@ namespace SyncDateTime.Stubs
         {
             lock (busy)
             {
-                if (busy.Contains(port) || !port.IsOpen || port.BytesToRead == 0)
-                    return;
+                try
+                {
+                    if (busy.Contains(port) || !port.IsOpen || port.BytesToRead == 0)
+                        return;
+                }
+                catch (IOException)
+                {
+                    return; // the device was unplugged: no more events
+                }
                 busy.Add(port);
             }
             ThreadPool.QueueUserWorkItem(_ =>
