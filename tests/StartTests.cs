@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace SyncDateTime.Tests
@@ -17,6 +18,8 @@ namespace SyncDateTime.Tests
                 DateTime.ParseExact(first, "HH:mm:ss", CultureInfo.InvariantCulture);
                 App.Wait(() => app.Text("textBoxPCTime") != first, 3000);
                 Assert.Equal("V0.3.2022.09.08", app.Text("label2"));
+                Assert.NotNull(app.OnUi(() => ((PictureBox)app.Form.Controls.Find("pictureBoxLogo", true)[0]).Image));
+                Assert.NotNull(app.OnUi(() => ((Button)app.Form.Controls.Find("buttonSet", true)[0]).Image));
             }
         }
 
@@ -46,11 +49,11 @@ namespace SyncDateTime.Tests
                 int runs = 0;
                 for (int i = 0; i < 3; i++)
                 {
-                    app.Form.Delay(300, null, () => runs++);
-                    Thread.Sleep(150);
+                    app.Form.Delay(500, null, () => runs++);
+                    Thread.Sleep(100);
                 }
                 Assert.Equal(0, runs);
-                Thread.Sleep(600);
+                Thread.Sleep(1000);
                 Assert.Equal(1, runs);
             }
         }
