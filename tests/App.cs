@@ -37,10 +37,12 @@ namespace SyncDateTime.Tests
 
         public void OnUi(Action a) => Form.Invoke(a);
 
-        public string Text(string control) => OnUi(() => Form.Controls.Find(control, true)[0].Text);
+        public Control Control(string name) => Form.Controls.Find(name, true)[0];
+
+        public string Text(string control) => OnUi(() => Control(control).Text);
 
         /// <summary>Presses Set without waiting for what the press does.</summary>
-        public void PressSet() => Form.BeginInvoke((Action)(() => ((Button)Form.Controls.Find("buttonSet", true)[0]).PerformClick()));
+        public void PressSet() => Form.BeginInvoke((Action)(() => ((Button)Control("buttonSet")).PerformClick()));
 
         /// <summary>Waits for a message box with the caption, closes it and returns its strings.</summary>
         public static string[] CloseMessage(string caption)

@@ -18,8 +18,8 @@ namespace SyncDateTime.Tests
                 DateTime.ParseExact(first, "HH:mm:ss", CultureInfo.InvariantCulture);
                 App.Wait(() => app.Text("textBoxPCTime") != first, 3000);
                 Assert.Equal("V0.3.2022.09.08", app.Text("label2"));
-                Assert.NotNull(app.OnUi(() => ((PictureBox)app.Form.Controls.Find("pictureBoxLogo", true)[0]).Image));
-                Assert.NotNull(app.OnUi(() => ((Button)app.Form.Controls.Find("buttonSet", true)[0]).Image));
+                Assert.NotNull(app.OnUi(() => ((PictureBox)app.Control("pictureBoxLogo")).Image));
+                Assert.NotNull(app.OnUi(() => ((Button)app.Control("buttonSet")).Image));
             }
         }
 
