@@ -54,11 +54,15 @@ namespace SyncDateTime
                     _timerDbc.AutoReset = false;
                     _timerDbc.Elapsed += (o, e) =>
                     {
-                        // Runs on a thread-pool thread; the field is cleared before the action so
-                        // a call made from inside the action starts a fresh timer.
-                        _timerDbc.Stop();
-                        _timerDbc.Close();
-                        _timerDbc = null;
+                        // Runs on a thread-pool thread; the field is cleared, under the lock that
+                        // Debounce holds, before the action so a call made from inside the action
+                        // starts a fresh timer.
+                        lock (this)
+                        {
+                            _timerDbc.Stop();
+                            _timerDbc.Close();
+                            _timerDbc = null;
+                        }
                         InvokeAction(action, invoker);
                     };
                 }
@@ -129,7 +133,7 @@ namespace SyncDateTime
         private void refreshAction()
         {
             // Probes again only while no port has answered yet; once a camera has replied, later
-            // plug-in events are ignored.
+            // plug-in events are ignored until its port is removed.
             if (curSerialPort == null)
             {
                refresh();
@@ -160,6 +164,10 @@ namespace SyncDateTime
                         break;
                     case DBT_DEVICEREMOVECOMPLETE://设备拔出
                         Console.WriteLine("设备移除");
+                        if (curSerialPort != null && !SerialPort.GetPortNames().Contains(curSerialPort.PortName))
+                        {
+                            curSerialPort = null;
+                        }
                         break;
                 }
             }
@@ -174,7 +182,8 @@ namespace SyncDateTime
         {
             string[] ports = SerialPort.GetPortNames();
             // Turns off the cross-thread check because dataReceived, which runs on a serial worker
-            // thread, writes to text boxes and labels directly.
+            // thread, reads the PC time box through setTime; its writes to the camera boxes and the
+            // firmware label go to the UI thread through BeginInvoke.
             Control.CheckForIllegalCrossThreadCalls = false;
 
             // Closes and forgets every port from the previous probe before opening new ones, so a
@@ -220,6 +229,7 @@ namespace SyncDateTime
                 }
                 catch (Exception e)
                 {
+                    serialPort.Close();
                     continue;
 
                 }
@@ -245,14 +255,16 @@ namespace SyncDateTime
             SerialPort serialPort = (SerialPort)sender;
             if (serialPort.IsOpen)
             {
-                // The first port that raises DataReceived while open is taken as the camera.
-                curSerialPort = serialPort;
                 try
                 {
                     byte[] readBuffer = new byte[8];
                     // Reply frame: 8-byte header, a little-endian 32-bit total length, then a
-                    // fixed 4-byte marker, followed by the UTF-8 XML body.
-                    int len = serialPort.Read(readBuffer, 0, 8);
+                    // fixed 4-byte marker, followed by the UTF-8 XML body. The event can come before
+                    // the whole frame is in, so Read is called again (each waits up to ReadTimeout)
+                    // until the part is complete.
+                    int len = 0, n;
+                    while (len < 8 && (n = serialPort.Read(readBuffer, len, 8 - len)) > 0)
+                        len += n;
                     Console.WriteLine(readBuffer);
                     if (len != 8)
                     {
@@ -272,9 +284,11 @@ namespace SyncDateTime
                         return;
                     }
                     byte[] readBuffer2 = new byte[size];
-                    // A single Read can return fewer bytes than asked; a short body is dropped
-                    // without a message.
-                    if (serialPort.Read(readBuffer2, 0, size) != size)
+                    // A body that ends short is dropped without a message.
+                    int got = 0;
+                    while (got < size && (n = serialPort.Read(readBuffer2, got, size - got)) > 0)
+                        got += n;
+                    if (got != size)
                     {
                         return;
                     }
@@ -290,11 +304,14 @@ namespace SyncDateTime
                         case GET_DATE_TIME:
                             // Camera date/time is expected as "date time" separated by one space.
                             String[] dateTime = st.Value.Split(' ');
-                            textBoxCameraDate.Text = dateTime[0];
-                            textBoxCameraTime.Text = dateTime[1];
+                            string date = dateTime[0], time = dateTime[1];
+                            BeginInvoke((Action)(() => { textBoxCameraDate.Text = date; textBoxCameraTime.Text = time; }));
                             break;
                         case GET_FW_VERSION:
-                            firmwareVersionLabel.Text = st.Value;
+                            // The port that answers the firmware-version request is the camera.
+                            curSerialPort = serialPort;
+                            string version = st.Value;
+                            BeginInvoke((Action)(() => firmwareVersionLabel.Text = version));
                             break;
 
                         // The camera acknowledging the date triggers sending the time, so date and

@@ -15,10 +15,10 @@ namespace SyncDateTime.Tests
         const string Warning = "SD カード抜いて再度、接続し直して下さい。";
 
         /// <summary>The camera stand-in at /dev/ttyUSB0, its clock at 2001-02-03 04:05:06 (colons escaped for socat).</summary>
-        static Device Camera() => new Device("/dev/ttyUSB0",
-            "mono " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera.exe") + " " + Firmware + " 2001-02-03 04\\:05\\:06");
+        static Device Camera(string firmware = Firmware) => new Device("/dev/ttyUSB0",
+            "mono " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Camera.exe") + " " + firmware + " 2001-02-03 04\\:05\\:06");
 
-        static void WaitForCamera(App app) => App.Wait(() => app.Text("firmwareVersionLabel") == Firmware);
+        static void WaitForCamera(App app, string firmware = Firmware) => App.Wait(() => app.Text("firmwareVersionLabel") == firmware);
 
         static SerialPort CameraPort(App app) => WindowsHost.PortsOf(app.Form).First(p => p.PortName == "/dev/ttyUSB0");
 
@@ -40,8 +40,11 @@ namespace SyncDateTime.Tests
             using (var app = new App())
             {
                 WaitForCamera(app);
+                bool onUiThread = false;
+                app.OnUi(() => app.Control("textBoxCameraTime").TextChanged += (s, e) => onUiThread = !app.Form.InvokeRequired);
                 app.PressSet();
                 App.Wait(() => app.Text("textBoxCameraTime") != "");
+                Assert.True(onUiThread);
                 Assert.InRange(CameraClock(app), new DateTime(2001, 2, 3, 4, 5, 6), new DateTime(2001, 2, 3, 4, 5, 30));
             }
         }
@@ -71,6 +74,9 @@ namespace SyncDateTime.Tests
                 Assert.Equal("", app.Text("firmwareVersionLabel"));
                 using (Camera())
                     WaitForCamera(app);
+                Thread.Sleep(1000); // unplugged for a moment, then plugged in again
+                using (Camera("V2"))
+                    WaitForCamera(app, "V2");
             }
         }
 
@@ -99,11 +105,17 @@ namespace SyncDateTime.Tests
         }
 
         [Fact]
-        public void PortThatAnswersTextShowsThatText()
+        public void PortThatAnswersTextAfterTheCameraShowsThatTextAndSetStillAsksTheCamera()
         {
-            using (new Device("/dev/ttyUSB1", "cat"))
+            using (Camera())
+            using (new Device("/dev/ttyUSB1", "sleep 4; cat"))
             using (var app = new App())
+            {
+                WaitForCamera(app);
                 Assert.Contains(App.CloseMessage("警告"), s => s.Contains("cmd=3012"));
+                app.PressSet();
+                App.Wait(() => app.Text("textBoxCameraDate") == "2001-02-03");
+            }
         }
 
         [Fact]

@@ -5,8 +5,8 @@ using System.IO;
 namespace SyncDateTime.Tests
 {
     /// <summary>
-    /// A program on a pseudo-terminal linked at a serial port's name, through socat (root is needed
-    /// for the link in /dev), as if a device were plugged in there; disposing unplugs it.
+    /// A shell command on a pseudo-terminal linked at a serial port's name, through socat (root is
+    /// needed for the link in /dev), as if a device were plugged in there; disposing unplugs it.
     /// </summary>
     sealed class Device : IDisposable
     {
@@ -14,7 +14,7 @@ namespace SyncDateTime.Tests
 
         public Device(string link, string program)
         {
-            socat = Process.Start(new ProcessStartInfo("socat", $"PTY,link={link},raw,echo=0 EXEC:\"{program}\"") { UseShellExecute = false });
+            socat = Process.Start(new ProcessStartInfo("socat", $"PTY,link={link},raw,echo=0 SYSTEM:\"{program}\"") { UseShellExecute = false });
             App.Wait(() => File.Exists(link));
         }
 

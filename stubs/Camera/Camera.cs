@@ -1,12 +1,14 @@
 // Stand-in for the camera: speaks SyncDateTime's serial protocol on its standard input and output,
 // which socat joins to a pseudo-terminal that stands for the camera's USB serial port.
 //   Camera.exe FIRMWARE_VERSION [yyyy-MM-dd HH:mm:ss]
-// It keeps a clock of its own, started at the given date and time, else at the machine's time.
+// It keeps a clock of its own, started at the given date and time, else at the machine's time, and
+// sends each reply in three pieces a moment apart, as a USB port may hand a frame on.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Xml.Linq;
 
 namespace SyncDateTime.Stubs
@@ -53,8 +55,14 @@ namespace SyncDateTime.Stubs
                         break;
                 }
                 byte[] frame = Frame(cmd, value);
-                output.Write(frame, 0, frame.Length);
-                output.Flush();
+                int[] cuts = { 0, 4, frame.Length / 2, frame.Length };
+                for (int i = 0; i < 3; i++)
+                {
+                    if (i > 0)
+                        Thread.Sleep(200);
+                    output.Write(frame, cuts[i], cuts[i + 1] - cuts[i]);
+                    output.Flush();
+                }
             }
         }
 
