@@ -261,7 +261,7 @@ namespace SyncDateTime
                     // Reply frame: 8-byte header, a little-endian 32-bit total length, then a
                     // fixed 4-byte marker, followed by the UTF-8 XML body. The event can come before
                     // the whole frame is in, so Read is called again (each waits up to ReadTimeout)
-                    // until the part is complete.
+                    // until the header, and then the body, is complete.
                     int len = 0, n;
                     while (len < 8 && (n = serialPort.Read(readBuffer, len, 8 - len)) > 0)
                         len += n;
