@@ -32,7 +32,7 @@ namespace SyncDateTime
         const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
         System.Timers.Timer _timerDbc = null;
         System.Timers.Timer _timerTrt = null;
-        List<SerialPort> lists = new List<SerialPort>();
+        List<SerialPort> probedPorts = new List<SerialPort>();
 
         public SyncDateTimeForm()
         {
@@ -188,14 +188,14 @@ namespace SyncDateTime
 
             // Closes and forgets every port from the previous probe before opening new ones, so a
             // port is never opened twice.
-            for (int i = lists.Count - 1; i >= 0; i--)
+            for (int i = probedPorts.Count - 1; i >= 0; i--)
             {
-                SerialPort sp = lists[i];
+                SerialPort sp = probedPorts[i];
                 if (sp.IsOpen)
                 {
                     sp.Close();
                 }
-                lists.Remove(sp);
+                probedPorts.Remove(sp);
             }
             // Opens every listed port and sends the firmware-version request; whichever port
             // replies becomes curSerialPort in dataReceived.
@@ -225,7 +225,7 @@ namespace SyncDateTime
                         serialPort.WriteLine(cmd);
                         Console.WriteLine(cmd);
                     }
-                    lists.Add(serialPort);
+                    probedPorts.Add(serialPort);
                 }
                 catch (Exception e)
                 {
@@ -257,15 +257,15 @@ namespace SyncDateTime
             {
                 try
                 {
-                    byte[] readBuffer = new byte[8];
+                    byte[] headerBuffer = new byte[8];
                     // Reply frame: 8-byte header, a little-endian 32-bit total length, then a
                     // fixed 4-byte marker, followed by the UTF-8 XML body. The event can come before
                     // the whole frame is in, so Read is called again (each waits up to ReadTimeout)
                     // until the header, and then the body, is complete.
                     int len = 0, n;
-                    while (len < 8 && (n = serialPort.Read(readBuffer, len, 8 - len)) > 0)
+                    while (len < 8 && (n = serialPort.Read(headerBuffer, len, 8 - len)) > 0)
                         len += n;
-                    Console.WriteLine(readBuffer);
+                    Console.WriteLine(headerBuffer);
                     if (len != 8)
                     {
                         MessageBox.Show("警告");
@@ -273,8 +273,8 @@ namespace SyncDateTime
                     }
                     // Length counts the header, so 8 is subtracted; e.g. bytes 40 00 00 00 give a
                     // 32-byte body.
-                    int size = readBuffer[0] + (readBuffer[1] << 8) + (readBuffer[2] << 16) + (readBuffer[3] << 24) - 8;
-                    if (readBuffer[4] != 0xC0 || readBuffer[5] != 0x69 || readBuffer[6] != 0xA5 || readBuffer[7] != 0x5A)
+                    int size = headerBuffer[0] + (headerBuffer[1] << 8) + (headerBuffer[2] << 16) + (headerBuffer[3] << 24) - 8;
+                    if (headerBuffer[4] != 0xC0 || headerBuffer[5] != 0x69 || headerBuffer[6] != 0xA5 || headerBuffer[7] != 0x5A)
                     {
 
                         string str = serialPort.ReadExisting();
@@ -283,34 +283,34 @@ namespace SyncDateTime
 
                         return;
                     }
-                    byte[] readBuffer2 = new byte[size];
+                    byte[] bodyBuffer = new byte[size];
                     // A body that ends short is dropped without a message.
                     int got = 0;
-                    while (got < size && (n = serialPort.Read(readBuffer2, got, size - got)) > 0)
+                    while (got < size && (n = serialPort.Read(bodyBuffer, got, size - got)) > 0)
                         got += n;
                     if (got != size)
                     {
                         return;
                     }
-                    string s = Encoding.UTF8.GetString(readBuffer2);
+                    string s = Encoding.UTF8.GetString(bodyBuffer);
                     Console.WriteLine(s);
                     XDocument xDoc = XDocument.Parse(s);
-                    var Cmd = xDoc.Descendants("Cmd").FirstOrDefault();
-                    var st = xDoc.Descendants("String").FirstOrDefault();
+                    var cmdElement = xDoc.Descendants("Cmd").FirstOrDefault();
+                    var stringElement = xDoc.Descendants("String").FirstOrDefault();
                     // Cmd and String are assumed present; a missing element or non-numeric Cmd
                     // throws and lands in the catch below.
-                    switch (int.Parse(Cmd.Value))
+                    switch (int.Parse(cmdElement.Value))
                     {
                         case GET_DATE_TIME:
                             // Camera date/time is expected as "date time" separated by one space.
-                            String[] dateTime = st.Value.Split(' ');
+                            String[] dateTime = stringElement.Value.Split(' ');
                             string date = dateTime[0], time = dateTime[1];
                             BeginInvoke((Action)(() => { textBoxCameraDate.Text = date; textBoxCameraTime.Text = time; }));
                             break;
                         case GET_FW_VERSION:
                             // The port that answers the firmware-version request is the camera.
                             curSerialPort = serialPort;
-                            string version = st.Value;
+                            string version = stringElement.Value;
                             BeginInvoke((Action)(() => firmwareVersionLabel.Text = version));
                             break;
 
@@ -319,7 +319,7 @@ namespace SyncDateTime
                         case SET_DATE:
                             setTime();
                             break;
-                        case SET_TIME://3006
+                        case SET_TIME:
                             break;
                         default:
                             break;
