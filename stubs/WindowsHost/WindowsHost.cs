@@ -123,23 +123,29 @@ namespace SyncDateTime.Stubs
 
         static void Broadcast(Form[] forms, int deviceEvent)
         {
-            // DEV_BROADCAST_HDR: size, device type, reserved.
-            IntPtr header = Marshal.AllocHGlobal(12);
-            Marshal.WriteInt32(header, 0, 12);
-            Marshal.WriteInt32(header, 4, DBT_DEVTYP_PORT);
-            Marshal.WriteInt32(header, 8, 0);
             foreach (Form form in forms)
             {
                 try
                 {
-                    form.Invoke((Action)(() => wndProc.Invoke(form, new object[] {
-                        Message.Create(form.Handle, WM_DEVICECHANGE, (IntPtr)deviceEvent, header) })));
+                    // Posted, not sent and waited for: a form whose thread has just ended would
+                    // never answer, and this thread would stop watching.
+                    form.BeginInvoke((Action)(() => Send(form, deviceEvent)));
                 }
                 catch (InvalidOperationException)
                 {
                     // the form closed meanwhile
                 }
             }
+        }
+
+        static void Send(Form form, int deviceEvent)
+        {
+            // DEV_BROADCAST_HDR: size, device type, reserved.
+            IntPtr header = Marshal.AllocHGlobal(12);
+            Marshal.WriteInt32(header, 0, 12);
+            Marshal.WriteInt32(header, 4, DBT_DEVTYP_PORT);
+            Marshal.WriteInt32(header, 8, 0);
+            wndProc.Invoke(form, new object[] { Message.Create(form.Handle, WM_DEVICECHANGE, (IntPtr)deviceEvent, header) });
             Marshal.FreeHGlobal(header);
         }
     }
