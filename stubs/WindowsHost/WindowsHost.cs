@@ -2,7 +2,7 @@
 // entry point in its process and, while it runs, watches the open forms:
 // - raises DataReceived (through Mono's own SerialPort.OnDataReceived, on a pool thread, one at a
 //   time for each port) on each open SerialPort of a form while bytes wait to be read;
-// - sends WM_DEVICECHANGE with DBT_DEVICEARRIVAL (or DBT_DEVICEREMOVECOMPLETE) and a
+// - posts WM_DEVICECHANGE with DBT_DEVICEARRIVAL (or DBT_DEVICEREMOVECOMPLETE) and a
 //   DEV_BROADCAST_HDR of device type 3 (a port) to each form's WndProc when a serial port appears
 //   in (or leaves) SerialPort.GetPortNames().
 // The forms' ports are found by their fields' types. The tests use it in their process too.
